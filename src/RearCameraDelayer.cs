@@ -1,0 +1,43 @@
+using UnityEngine;
+using System.Collections;
+
+public class RearCameraDelayer : MonoBehaviour {
+	Camera camera;
+	[HideInInspector]
+	public bool render_camera = false;
+	
+	public void DelayRendering(float delay){
+		if(render_camera == true){
+			camera = GetComponent<Camera>();
+			render_camera = true;
+			StartCoroutine(FlashCamera(delay));
+		}
+	}
+	
+	public void RenderOnce(){
+		camera = GetComponent<Camera>();
+		StartCoroutine(FlashOnce());
+	}
+	
+	/// <summary>
+	/// Renders one frame, then stays off for Delay seconds; clearing render_camera ends the loop
+	/// after the current wait.
+	/// </summary>
+	IEnumerator FlashCamera(float Delay){
+		while(render_camera){
+			camera.enabled = true;
+			yield return null;
+			camera.enabled = false;
+			yield return new WaitForSeconds(Delay);
+		}
+	}
+	
+	/// <summary>
+	/// Same single-frame render, done only once.
+	/// </summary>
+	IEnumerator FlashOnce(){
+		camera.enabled = true;
+		yield return null;
+		camera.enabled = false;
+	}
+}
