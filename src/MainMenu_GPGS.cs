@@ -23,7 +23,7 @@ public class MainMenu_GPGS : Photon.PunBehaviour {
 	private bool invited_players;
 	public GameObject waiting_for_players;
 	private bool i_am_ready = false;
-	private List<UI_MenuPlayer> ui_players;
+	private List<UIPlayer> ui_players;
 	private bool spawnpos_received;
 	private bool everyone_ready;
 	private float last_update_ready = 0f;
@@ -38,7 +38,7 @@ public class MainMenu_GPGS : Photon.PunBehaviour {
 	private bool connected_to_master;
 	// Use this for initialization
 	void Start () {
-		ui_players = new List<UI_MenuPlayer>();
+		ui_players = new List<UIPlayer>();
 		uiRooms = new List<UIRoom>();
 
     }
