@@ -205,12 +205,13 @@ public class Bus : MonoBehaviour {
 					vehicle.main.bus_stops[vehicle.main.curr_bus_stop].Initiate();
 				}else{
 					if((vehicle.main.curr_bus_stop + 1) % vehicle.main.bus_stops.Length == 0){
-						// XP for the loop is current xp_points minus the stored value, e.g. 120 -
-						// 0 = 120; only a positive gain is saved.
-						mp_cycle_xp = vehicle.main.xp_points - mp_cycle_xp;
-						if(mp_cycle_xp > 0){
-							vehicle.main.multiplayer_gpgs.AddConsoleMessage("SAVED XP: " + mp_cycle_xp.ToString(), 2);
-							Level.SetTotalXP(Level.GetTotalXP() + mp_cycle_xp);
+						// XP for the loop is current xp_points minus their value stored at the last
+						// loop's end, e.g. 120 - 0 = 120; only a positive gain is saved.
+						int gained_xp = vehicle.main.xp_points - mp_cycle_xp;
+						mp_cycle_xp = vehicle.main.xp_points;
+						if(gained_xp > 0){
+							vehicle.main.multiplayer_gpgs.AddConsoleMessage("SAVED XP: " + gained_xp.ToString(), 2);
+							Level.SetTotalXP(Level.GetTotalXP() + gained_xp);
 							PluginsWrapper.RequestInterstitial();
 						}
 					}
