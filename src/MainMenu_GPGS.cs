@@ -56,6 +56,7 @@ public class MainMenu_GPGS : Photon.PunBehaviour {
 	}
 
 	public void Init() {
+		Level.multiplayer = 1;
 		// Connects only once. The flag is set in OnConnectedToMaster. Application.version is the
 		// Photon game version, so only builds with the same version see each other's rooms.
 		if (!connected_to_master) {
@@ -67,6 +68,7 @@ public class MainMenu_GPGS : Photon.PunBehaviour {
 	}
 
 	public void HideMPStuff() {
+		Level.multiplayer = 0;
 		create_room_input.SetActive(false);
 		btn_invite.SetActive(false);
 	}
@@ -78,6 +80,7 @@ public class MainMenu_GPGS : Photon.PunBehaviour {
 	}
 
 	public override void OnCreatedRoom () {
+		Level.host = 1;
 		Debug.Log("Created Room");
 	}
 
@@ -178,6 +181,7 @@ public class MainMenu_GPGS : Photon.PunBehaviour {
 	}
 
 	public void Disconnect() {
+		Level.host = 0;
 		joined_room = false;
 		PhotonNetwork.LeaveRoom();
 	}
