@@ -40,13 +40,78 @@ public class MainGameplay : MonoBehaviour {
 	[HideInInspector] public int carried_passengers;
 	[HideInInspector] public int xp_points;
 
+	float last_second;
+
+	void Awake () {
+		controller_connected = Input.GetJoystickNames().Length > 0;
+		map_id = Level.GetMap();
+	}
+
+	void Start () {
+		route = routes[Level.route];
+		bus_stops = route.bus_stops;
+		bus_stops[0].Initiate();
+		vehicle.GetComponent<Bus>().SetupTextPlaca(bus_stops[0].station_name);
+		if(Level.route < 5){
+			sec_to_next_stop = route.stations_time[0];
+		}
+		Container_Doors.SetActive(false);
+		btn_doors_open.SetActive(true);
+		btn_doors_close.SetActive(false);
+
+		// Each spawner with its own default distances and count.
+		traffic.Go(this, vehicle.gameObject, 200, 350, 2, false);
+		traffic_bikes.Go(this, vehicle.gameObject, 200, 350, 2);
+		traffic_humans.Go(this, vehicle.gameObject, 150, 250, 2);
+		go = true;
+
+		if(cinematic_intro != null){
+			cinematic_intro.Initiate();
+		}
+	}
+
+	// The time left to reach the next stop, one second at a time.
+	void LateUpdate () {
+		if(!go || paused || Level.route >= 5){
+			last_second = Time.time;
+		}else if(Time.time - last_second >= 1){
+			last_second += 1;
+			sec_to_next_stop --;
+		}
+	}
+
 	public void BusStop(bool open) {
+		if(open){
+			btn_doors_open.SetActive(false);
+			btn_doors_close.SetActive(false);
+			xp_points += 100;
+		}else{
+			btn_doors_open.SetActive(true);
+			btn_doors_close.SetActive(false);
+		}
 	}
 
 	public void JobComplete(bool success) {
+		go = false;
+		if(Level.multiplayer == 0 && success){
+			int r = Level.route;
+			Level.SetLevelInfo(map_id, r, 2);
+			// 1 star for finishing, up to 2 more for the share of stops reached on time.
+			int stars = 1 + 2 * tot_routes_on_time / bus_stops.Length;
+			if(stars > Level.GetLevelStars(map_id, r)){
+				Level.SetLevelStars(map_id, r, stars);
+			}
+			if(r < 5 && Level.GetLevelInfo(map_id, r + 1) == 0){
+				Level.SetLevelInfo(map_id, r + 1, 1);
+			}
+			Level.SetTotalXP(Level.GetTotalXP() + xp_points);
+		}
 	}
 
 	public void HideMainPanels(bool animated) {
+		for(int i = 0; i < main_panels.Length; i++){
+			main_panels[i].Hide(animated);
+		}
 	}
 
 	public bool IsNight() {

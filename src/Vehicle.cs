@@ -9,6 +9,10 @@ public class Vehicle : MonoBehaviour {
 	public Rigidbody rigidbody;
 	public Transform body;
 
+	/// <summary>
+	/// The bus kneels: its body goes 0.1 down while the doors are open and back up after.
+	/// </summary>
 	public void Suspensions(bool down) {
+		body.localPosition += Vector3.up * (down ? -0.1f : 0.1f);
 	}
 }

@@ -1,9 +1,35 @@
 using UnityEngine;
 
+/// <summary>
+/// Drives the bus's rigidbody: brakes slow it, steer turns it while it moves.
+/// </summary>
 public class VehicleController : MonoBehaviour {
 	public float steer;
 	public float brakeValue;
 	public float handbrakeValue;
-	[HideInInspector] public float vehicleSpeed;
-	[HideInInspector] public float vehicleSpeed_Km;
+	[HideInInspector] public float vehicleSpeed;		// km/h along the bus's forward, negative in reverse
+	[HideInInspector] public float vehicleSpeed_Km;		// its size
+
+	Rigidbody rb;
+
+	void Awake () {
+		rb = GetComponent<Rigidbody>();
+	}
+
+	void FixedUpdate () {
+		float brake = Mathf.Max(brakeValue, handbrakeValue);
+		if(brake > 0){
+			// Full brake takes 8 m/s off each second.
+			rb.velocity = Vector3.MoveTowards(rb.velocity, Vector3.zero, brake * 8 * Time.deltaTime);
+		}
+		vehicleSpeed = Vector3.Dot(rb.velocity, transform.forward) * 3.6f;
+		vehicleSpeed_Km = Mathf.Abs(vehicleSpeed);
+
+		// Full steer turns as many degrees per second as the bus makes km/h, the other way in reverse.
+		if(steer != 0 && rb.velocity != Vector3.zero){
+			Quaternion turn = Quaternion.Euler(0, steer * vehicleSpeed * Time.deltaTime, 0);
+			rb.rotation = turn * rb.rotation;
+			rb.velocity = turn * rb.velocity;
+		}
+	}
 }
