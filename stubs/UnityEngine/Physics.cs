@@ -101,6 +101,14 @@ namespace UnityEngine {
 					now[(a.id, b.id)] = (a, b);
 				}
 			}
+			foreach (var pair in contacts) {
+				(Collider a, Collider b) = pair.Value;
+				// Exits go first, so an object that leaves one trigger for another ends up in the new one.
+				// As in Unity, a disabled or destroyed collider leaves without an exit message.
+				if (now.ContainsKey(pair.Key) || !a.Live || !b.Live || !(a.isTrigger || b.isTrigger)) continue;
+				Send(a, "OnTriggerExit", b);
+				Send(b, "OnTriggerExit", a);
+			}
 			foreach (var pair in now) {
 				if (contacts.ContainsKey(pair.Key)) continue;
 				(Collider a, Collider b) = pair.Value;
@@ -111,13 +119,6 @@ namespace UnityEngine {
 					Send(a, "OnCollisionEnter", new Collision(b));
 					Send(b, "OnCollisionEnter", new Collision(a));
 				}
-			}
-			foreach (var pair in contacts) {
-				(Collider a, Collider b) = pair.Value;
-				// As in Unity, a disabled or destroyed collider leaves without an exit message.
-				if (now.ContainsKey(pair.Key) || !a.Live || !b.Live || !(a.isTrigger || b.isTrigger)) continue;
-				Send(a, "OnTriggerExit", b);
-				Send(b, "OnTriggerExit", a);
 			}
 			contacts.Clear();
 			foreach (var pair in now) contacts[pair.Key] = pair.Value;
