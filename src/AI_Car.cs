@@ -1,11 +1,17 @@
 using UnityEngine;
 
-public class AI_Car : MonoBehaviour {
-	public Transform player;
+/// <summary>
+/// A car of the city traffic, spawned by AI_Traffic.
+/// </summary>
+public class AI_Car : AI_Vehicle {
+	AI_Traffic spawner;
 
-	public void Initiate(AI_Traffic spawner, Waypoint wp, Transform m_player, bool police) {
+	public void Initiate(AI_Traffic m_spawner, Waypoint wp, Transform m_player, bool police) {
+		spawner = m_spawner;
+		Drive(wp, m_player);
 	}
 
-	public void KillMe() {
+	protected override void DecreaseCount() {
+		spawner.DecreaseCars();
 	}
 }
