@@ -28,6 +28,7 @@ public class PauseFlyPanel : MonoBehaviour {
 	public void Hide(bool animated){
 		if(animated){
 			anim.CrossFade(anim_hide, 0.1f);
+			StartCoroutine(SlideOutAnimation());
 		}else{
 			anim.gameObject.SetActive(false);
 			is_active = false;

@@ -216,7 +216,10 @@ public class WorldTests {
 		panel.Show(true);
 		Assert.True(panel.anim.gameObject.activeSelf && panel.is_active && panel.anim.state == "panel_slide_from_right");
 		panel.Hide(true);
-		Assert.Equal("panel_slide_to_left", panel.anim.state);
+		Engine.Run(0.5f);
+		Assert.True(panel.anim.gameObject.activeSelf && panel.is_active && panel.anim.state == "panel_slide_to_left");
+		Engine.Run(0.6f);
+		Assert.False(panel.anim.gameObject.activeSelf || panel.is_active);
 	}
 
 	[Fact]

@@ -19,14 +19,20 @@ namespace UnityEngine {
 		public void Stop() { until = float.MinValue; }
 	}
 
+	/// <summary>`state` is the last state asked for; it is the current one for `length` seconds.</summary>
 	public class Animator : Behaviour {
 		public float speed = 1f;
+		public float length = 1f;
 		public string state = "";
 		public bool playback_stopped;
-		public void Play(string name) { state = name; }
-		public void CrossFade(string name, float transitionDuration) { state = name; }
+		float until = float.MinValue;
+		public void Play(string name) {
+			state = name;
+			until = Time.time + length;
+		}
+		public void CrossFade(string name, float transitionDuration) { Play(name); }
 		public void StopPlayback() { playback_stopped = true; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(state); }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(Time.time < until ? state : ""); }
 	}
 
 	public struct AnimatorStateInfo {
