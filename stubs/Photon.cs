@@ -76,7 +76,6 @@ public static class PhotonNetwork {
 	public static PhotonLogLevel logLevel;
 	public static PhotonPlayer player = new PhotonPlayer(1, "", true);
 	public static bool connected { get; private set; }
-	public static bool insideLobby { get; private set; }
 	public static RoomInfo room { get; private set; }
 	internal static readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 	static readonly List<RoomInfo> rooms = new List<RoomInfo>();
@@ -100,7 +99,6 @@ public static class PhotonNetwork {
 	}
 
 	public static bool JoinLobby() {
-		insideLobby = true;
 		Callback(b => b.OnJoinedLobby());
 		return true;
 	}
@@ -193,7 +191,6 @@ public static class PhotonNetwork {
 		autoJoinLobby = true;
 		player = new PhotonPlayer(1, "", true);
 		connected = false;
-		insideLobby = false;
 		room = null;
 		players.Clear();
 		rooms.Clear();

@@ -9,14 +9,12 @@ namespace UnityEngine {
 		public List<string> played = new List<string>();
 		float until = float.MinValue;
 		public bool isPlaying { get { return Time.time < until; } }
-		public bool IsPlaying(string name) { return isPlaying && played[played.Count - 1] == name; }
 		public bool Play(string name) {
 			played.Add(name);
 			until = Time.time + length;
 			return true;
 		}
 		public void CrossFade(string name, float fadeLength = 0.3f) { Play(name); }
-		public void Stop() { until = float.MinValue; }
 	}
 
 	/// <summary>`state` is the last state asked for; it is the current one for `length` seconds.</summary>

@@ -151,10 +151,6 @@ namespace UnityEngine {
 			foreach (Component c in components) if (c is T t) list.Add(t);
 			return list.ToArray();
 		}
-		public T GetComponentInChildren<T>() {
-			T[] all = GetComponentsInChildren<T>();
-			return all.Length > 0 ? all[0] : default(T);
-		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
 			var list = new List<T>();
 			Collect(list, includeInactive);
@@ -194,7 +190,6 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 		internal virtual bool IsEnabled { get { return true; } }
@@ -212,7 +207,6 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
 	}
 
 	public class YieldInstruction {

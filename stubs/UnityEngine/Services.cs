@@ -12,7 +12,6 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.Error.WriteLine(message); }
 	}
 
 	public static class Gizmos {
@@ -41,9 +40,7 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Resources {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-	public enum Space { World, Self }
-
 	public sealed class Transform : Component {
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
@@ -39,10 +37,6 @@ namespace UnityEngine {
 		}
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int i) { return children[i]; }
-		public Transform Find(string n) {
-			foreach (Transform c in children) if (c.name == n) return c;
-			return null;
-		}
 
 		public Vector3 position {
 			get { return parent_ == null ? localPosition : parent_.TransformPoint(localPosition); }
@@ -64,8 +58,6 @@ namespace UnityEngine {
 			set { localRotation = Quaternion.Euler(value); }
 		}
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);
@@ -77,19 +69,12 @@ namespace UnityEngine {
 			return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Translate(Vector3 t, Space relativeTo = Space.Self) {
-			position += relativeTo == Space.Self ? TransformDirection(t) : t;
-		}
+		public void Translate(Vector3 t) { position += TransformDirection(t); }
 		public void Translate(Vector3 t, Transform relativeTo) {
 			position += relativeTo == null ? t : relativeTo.TransformDirection(t);
 		}
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) {
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
-		}
+		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 		public void LookAt(Transform target) { LookAt(target.position); }
 	}
