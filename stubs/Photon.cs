@@ -16,9 +16,7 @@ namespace Photon {
 		public virtual void OnLeftLobby() { }
 		public virtual void OnCreatedRoom() { }
 		public virtual void OnJoinedRoom() { }
-		public virtual void OnLeftRoom() { }
 		public virtual void OnPhotonJoinRoomFailed(object[] codeAndMsg) { }
-		public virtual void OnPhotonRandomJoinFailed(object[] codeAndMsg) { }
 		public virtual void OnPhotonPlayerConnected(PhotonPlayer newPlayer) { }
 		public virtual void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer) { }
 	}
@@ -128,10 +126,7 @@ public static class PhotonNetwork {
 
 	public static bool JoinRandomRoom() {
 		RoomInfo found = rooms.Find(r => r.IsOpen && r.PlayerCount < r.MaxPlayers);
-		if (!connected || room != null || found == null) {
-			Callback(b => b.OnPhotonRandomJoinFailed(new object[] { (short)32760, "No match found" }));
-			return false;
-		}
+		if (!connected || room != null || found == null) return false;
 		Enter(found);
 		Callback(b => b.OnJoinedRoom());
 		return true;
@@ -150,7 +145,6 @@ public static class PhotonNetwork {
 		if (room.PlayerCount <= 0) rooms.Remove(room);
 		room = null;
 		players.Clear();
-		Callback(b => b.OnLeftRoom());
 		return true;
 	}
 
