@@ -61,7 +61,7 @@ namespace UnityEngine {
 
 		/// <summary>Clears the scene, the clock and every stand-in's state, for a new test.</summary>
 		public static void Reset() {
-			foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) g.DestroyTree(true);
+			ClearScene();
 			objects.Clear();
 			components.Clear();
 			coroutines.Clear();
@@ -76,6 +76,11 @@ namespace UnityEngine {
 			AudioListener.volume = 1;
 			PhotonNetwork.Reset();
 			PathologicalGames.PoolManager.Pools.Clear();
+		}
+
+		/// <summary>Destroys every object of the scene, as loading another scene does.</summary>
+		internal static void ClearScene() {
+			foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) g.DestroyTree(true);
 		}
 
 		static void Broadcast(string message) {

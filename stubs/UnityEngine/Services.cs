@@ -92,7 +92,7 @@ namespace UnityEngine.SceneManagement {
 			if (pending == null) return;
 			string name = pending;
 			pending = null;
-			foreach (GameObject g in Engine.objects.ToArray()) if (g.transform.parent == null) g.DestroyTree(true);
+			Engine.ClearScene();
 			builders[name]();
 		}
 
