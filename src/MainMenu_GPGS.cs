@@ -148,10 +148,9 @@ public class MainMenu_GPGS : Photon.PunBehaviour {
 		if (this.room_name == string.Empty) {
 			this.room_name = room_name;
 		}
-		// The room is created closed, so ShowRooms, which lists open rooms only, leaves it out.
 		// The name is upper-cased, as in ConnectCustomRoom, so a typed name matches regardless of
 		// case.
-		RoomOptions roomOptions = new RoomOptions() { IsOpen = false, MaxPlayers = 8 };
+		RoomOptions roomOptions = new RoomOptions() { IsOpen = true, MaxPlayers = 8 };
 		PhotonNetwork.CreateRoom(this.room_name.ToUpper(), roomOptions, null);
 	}
 

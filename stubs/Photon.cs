@@ -1,8 +1,9 @@
 // Stand-in for Photon PUN, the multiplayer cloud (a game's server, not rebuilt): one in-process
 // lobby with rooms in memory. Callbacks go at once to every active PunBehaviour. The host's part:
 // AddRoom lists a room someone else made, AddRemotePlayer and RemoveRemotePlayer bring another
-// player into the current room and take it out, and what RaiseEvent sends lands in the remote
-// players' `received` lists; a remote player's message reaches the game through OnEventCall.
+// player into the current room while it is open and take it out, and what RaiseEvent sends lands
+// in the remote players' `received` lists; a remote player's message reaches the game through
+// OnEventCall. As in Photon, a closed room can't be joined.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -114,8 +115,8 @@ public static class PhotonNetwork {
 	}
 
 	public static bool JoinRoom(string roomName) {
-		RoomInfo found = rooms.Find(r => r.Name == roomName);
-		if (!connected || room != null || found == null || found.PlayerCount >= found.MaxPlayers) {
+		RoomInfo found = rooms.Find(r => r.Name == roomName && Open(r));
+		if (!connected || room != null || found == null) {
 			Callback(b => b.OnPhotonJoinRoomFailed(new object[] { (short)32758, "Game does not exist or is full" }));
 			return false;
 		}
@@ -125,12 +126,15 @@ public static class PhotonNetwork {
 	}
 
 	public static bool JoinRandomRoom() {
-		RoomInfo found = rooms.Find(r => r.IsOpen && r.PlayerCount < r.MaxPlayers);
+		RoomInfo found = rooms.Find(Open);
 		if (!connected || room != null || found == null) return false;
 		Enter(found);
 		Callback(b => b.OnJoinedRoom());
 		return true;
 	}
+
+	/// <summary>As in Photon, a closed or full room takes nobody.</summary>
+	static bool Open(RoomInfo r) { return r.IsOpen && r.PlayerCount < r.MaxPlayers; }
 
 	static void Enter(RoomInfo r) {
 		room = r;
@@ -163,8 +167,9 @@ public static class PhotonNetwork {
 		rooms.Add(new RoomInfo(roomName, playerCount, maxPlayers, isOpen));
 	}
 
-	/// <summary>The host's part: another player joins the current room.</summary>
+	/// <summary>The host's part: another player joins the current room, null where it is closed or full.</summary>
 	public static PhotonPlayer AddRemotePlayer(int id, string name) {
+		if (!Open(room)) return null;
 		var p = new PhotonPlayer(id, name, false);
 		players.Add(p);
 		room.PlayerCount++;

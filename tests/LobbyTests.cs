@@ -60,7 +60,11 @@ public class LobbyTests {
 		mp.val_custom_room.text = "Closed";
 		mp.ChangeCustomRoom();
 		mp.ConnectCustomRoom();
-		Assert.Equal("CLOSED", PhotonNetwork.room.Name);
+		Assert.Null(PhotonNetwork.room);
+		mp.val_custom_room.text = "open";
+		mp.ChangeCustomRoom();
+		mp.ConnectCustomRoom();
+		Assert.Equal("OPEN", PhotonNetwork.room.Name);
 		mp.Disconnect();
 		mp.JoinRandom();
 		Assert.Equal("OPEN", PhotonNetwork.room.Name);
@@ -79,8 +83,11 @@ public class LobbyTests {
 		Level.map_id = 6;
 		mp.CreateRoom();
 		Assert.StartsWith("LA_INDUSTRIAL_", PhotonNetwork.room.Name);
-		Assert.False(PhotonNetwork.room.IsOpen);
 		Assert.Equal(1, Level.host);
+		mp.ShowRooms();
+		Assert.Equal(PhotonNetwork.room.Name + "1", Listed(mp));
+		Assert.NotNull(PhotonNetwork.AddRemotePlayer(2, "BOB"));
+		Assert.Equal(2, PhotonNetwork.room.PlayerCount);
 		Step();
 		Assert.Equal(1, loads);
 	}
