@@ -14,6 +14,7 @@ using UnityEngine.SceneManagement;
 ///   set OBJECT.Component.member VALUE   typing into a label, pushing the bus (Rigidbody.velocity 0,0,8)
 ///   touch X Y                           UICamera.lastTouchPosition
 ///   show OBJECT                         prints its components' public fields
+/// When the input ends, the player has quit and the PlayerPrefs are saved.
 /// </summary>
 public static class Program {
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -28,6 +29,8 @@ public static class Program {
 			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length > 0) Run(() => Command(words));
 		}
+		// The player quits: Unity saves the PlayerPrefs.
+		PlayerPrefs.Save();
 	}
 
 	static void Run(Action action) {

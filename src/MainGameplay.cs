@@ -1,4 +1,6 @@
+using System.Collections;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The gameplay scene's main script, on the object "Main": the route being driven, its stops and
@@ -63,7 +65,8 @@ public class MainGameplay : MonoBehaviour {
 		traffic.Go(this, vehicle.gameObject, 200, 350, 2, false);
 		traffic_bikes.Go(this, vehicle.gameObject, 200, 350, 2);
 		traffic_humans.Go(this, vehicle.gameObject, 150, 250, 2);
-		go = true;
+		// With an intro, the drive starts when its last tutorial panel is closed (ShowMainPanels).
+		go = cinematic_intro == null;
 
 		if(cinematic_intro != null){
 			cinematic_intro.Initiate();
@@ -106,12 +109,26 @@ public class MainGameplay : MonoBehaviour {
 			}
 			Level.SetTotalXP(Level.GetTotalXP() + xp_points);
 		}
+		StartCoroutine(BackToMenu());
+	}
+
+	IEnumerator BackToMenu() {
+		yield return new WaitForSeconds(5);
+		SceneManager.LoadScene("MainMenu");
 	}
 
 	public void HideMainPanels(bool animated) {
 		for(int i = 0; i < main_panels.Length; i++){
 			main_panels[i].Hide(animated);
 		}
+	}
+
+	// The OK button of the last tutorial panel: the driving panels come back and the drive starts.
+	public void ShowMainPanels(bool animated) {
+		for(int i = 0; i < main_panels.Length; i++){
+			main_panels[i].Show(animated);
+		}
+		go = true;
 	}
 
 	public bool IsNight() {

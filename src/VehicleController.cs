@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Drives the bus's rigidbody: brakes slow it, steer turns it while it moves.
+/// Drives the bus's rigidbody: the gas pedal speeds it up, brakes slow it, steer turns it while it
+/// moves.
 /// </summary>
 public class VehicleController : MonoBehaviour {
 	public float steer;
@@ -11,13 +12,26 @@ public class VehicleController : MonoBehaviour {
 	[HideInInspector] public float vehicleSpeed_Km;		// its size
 
 	Rigidbody rb;
+	SliderPedal[] pedals;
 
 	void Awake () {
 		rb = GetComponent<Rigidbody>();
+		pedals = FindObjectsOfType<SliderPedal>();
 	}
 
 	void FixedUpdate () {
 		float brake = Mathf.Max(brakeValue, handbrakeValue);
+		// A released pedal's slider rests at 1, so the press is 1 - value.
+		for(int i = 0; i < pedals.Length; i++){
+			float press = 1 - pedals[i].slider.value;
+			if(pedals[i].brake){
+				brake = Mathf.Max(brake, press);
+			}
+			// Full gas adds 2 m/s each second along the bus's forward, up to 20 m/s; a held bus takes none.
+			if(pedals[i].gas && press > 0 && !rb.isKinematic){
+				rb.velocity = Vector3.MoveTowards(rb.velocity, transform.forward * 20, press * 2 * Time.deltaTime);
+			}
+		}
 		if(brake > 0){
 			// Full brake takes 8 m/s off each second.
 			rb.velocity = Vector3.MoveTowards(rb.velocity, Vector3.zero, brake * 8 * Time.deltaTime);

@@ -1,6 +1,7 @@
 using System.Linq;
 using PathologicalGames;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RouteTests {
@@ -15,11 +16,16 @@ public class RouteTests {
 		return GameObject.Find("Main").GetComponent<MainGameplay>();
 	}
 
-	// Pushes the bus along the road to the stop and halts it there.
+	static SliderPedal Pedal(string name) { return GameObject.Find(name).GetComponent<SliderPedal>(); }
+
+	// Drives the bus along the road with the gas pedal and halts it in the stop with the brake pedal.
 	static void DriveTo(Vehicle v, BusStop stop) {
-		v.rigidbody.velocity = new Vector3(0, 0, 8);
-		while (v.transform.position.z < stop.transform.position.z) Engine.Step(Engine.FrameTime);
-		v.rigidbody.velocity = Vector3.zero;
+		Pedal("Pedal_Gas").slider.value = 0;
+		while (v.transform.position.z < stop.transform.position.z - 12) Engine.Step(Engine.FrameTime);
+		UICamera.Notify(Pedal("Pedal_Gas").gameObject, "OnPress", false);
+		Pedal("Pedal_Brake").slider.value = 0;
+		while (v.rigidbody.velocity != Vector3.zero) Engine.Step(Engine.FrameTime);
+		UICamera.Notify(Pedal("Pedal_Brake").gameObject, "OnPress", false);
 		Engine.Run(0.1f);
 	}
 
@@ -32,8 +38,10 @@ public class RouteTests {
 	[Fact]
 	public void BusRouteBoardsAtEachStopAndALateFinalStopCostsAStar() {
 		Engine.Reset();
-		Level.SetMap(2);
+		SceneManager.Register("MainMenu", MenuScene.Build);
+		Level.SetMap(0);
 		MainGameplay main = Start(4);
+		main.ShowMainPanels(false);
 		Vehicle v = main.vehicle;
 		Bus bus = v.GetComponent<Bus>();
 		BusStop[] stops = main.bus_stops;
@@ -46,16 +54,24 @@ public class RouteTests {
 		Assert.Equal("Old Town", bus.text_placa_electronica.text);
 		Assert.Equal(30, main.sec_to_next_stop);
 
+		Pedal("Pedal_Gas").slider.value = 0.5f;
+		Engine.Run(2);
+		Assert.Equal(new Vector3(0, 0, 2), v.rigidbody.velocity);
 		DriveTo(v, stops[0]);
 		Assert.True(main.Container_Doors.activeSelf);
 		Assert.False(stops[0].to_hide.activeSelf);
 		bus.BusDoors();
+		Vector3 held = v.transform.position;
+		Pedal("Pedal_Gas").slider.value = 0;
+		Engine.Run(1);
+		Assert.Equal(held, v.transform.position);
+		UICamera.Notify(Pedal("Pedal_Gas").gameObject, "OnPress", false);
 		Assert.True(bus.doors[0].door_open && bus.doors[1].door_open && v.rigidbody.isKinematic);
 		Assert.Equal(-0.1f, v.body.localPosition.y, 3);
 		Assert.Equal(1, v.vehicleController.brakeValue);
 		Assert.Equal(1, v.vehicleController.handbrakeValue);
 		Assert.False(main.btn_doors_open.activeSelf || main.btn_doors_close.activeSelf);
-		Engine.Run(12);
+		Engine.Run(11);
 		Assert.Equal(6, bus.passengers_onboard);
 		Assert.True(main.btn_doors_close.activeSelf);
 		Assert.Equal(0, main.minimap.transform.childCount);
@@ -86,13 +102,13 @@ public class RouteTests {
 		DriveTo(v, stops[2]);
 		bus.BusDoors();
 		Assert.False(main.go);
-		Engine.Run(9);
-		Assert.Equal(0, bus.passengers_onboard);
+		Engine.Run(4.9f);
+		Assert.Equal(3, bus.passengers_onboard);
 		Assert.Equal(2, main.tot_routes_on_time);
-		Assert.Equal(2, Level.GetLevelInfo(2, 0));
-		Assert.Equal(2, Level.GetLevelStars(2, 0));
-		Assert.Equal(1, Level.GetLevelInfo(2, 1));
-		Assert.Equal(300, Level.GetTotalXP());
+		Engine.Run(0.2f);
+		MenuTests.Tap("MapButton_0");
+		Assert.True(MenuTests.On("LevelButton_0_bg_stars_2") && !MenuTests.On("LevelButton_1_bg_locked"));
+		Assert.Equal("300", MenuTests.Get<UILabel>("val_xp").text);
 	}
 
 	[Fact]
@@ -125,6 +141,8 @@ public class RouteTests {
 		Assert.Same(main.vehicle.transform, ext.target);
 		Assert.False(main.black_transition.gameObject.activeSelf);
 
+		// The OK button of each tutorial panel hides it and goes on.
+		main.Panel_Tutorial_0.Hide(true);
 		main.cinematic_intro.ShowPoint();
 		Engine.Run(1.1f);
 		Vector3 stop = main.bus_stops[0].transform.position;
@@ -135,13 +153,20 @@ public class RouteTests {
 		Assert.True(main.Panel_Tutorial_1.gameObject.activeSelf && ext.enabled);
 		Assert.False(main.Panel_ControllerMapping.gameObject.activeSelf);
 		Assert.Equal(main.vehicle.transform.position + new Vector3(0, 5, -12), ext.transform.position);
+		Assert.False(main.Panel_Tutorial_0.gameObject.activeSelf || main.go);
+		main.Panel_Tutorial_1.Hide(true);
+		main.ShowMainPanels(true);
+		Engine.Run(1.1f);
+		Assert.False(main.Panel_Tutorial_1.gameObject.activeSelf);
+		Assert.True(main.btn_doors_open.activeSelf && GameObject.Find("SteeringWheel").activeInHierarchy && GameObject.Find("Pedal_Gas").activeInHierarchy);
+		Assert.Equal(29, main.sec_to_next_stop);
 	}
 
 	[Fact]
 	public void SteeringWheelSteersByTheSpeedBandsAndPedalsSnapBack() {
 		Engine.Reset();
 		MainGameplay main = Start(1);
-		main.main_panels[0].Show(false);
+		main.ShowMainPanels(false);
 		Engine.Step(Engine.FrameTime);
 		GameObject wheel = GameObject.Find("SteeringWheel");
 		VehicleController vc = main.vehicle.vehicleController;
@@ -216,7 +241,8 @@ public class RouteTests {
 	public void TimerRunsOnlyWhileARegularRouteIsDriven() {
 		Engine.Reset();
 		MainGameplay main = Start(1);
-		Engine.Run(3);
+		main.ShowMainPanels(false);
+		Engine.Run(3.1f);
 		Assert.Equal(27, main.sec_to_next_stop);
 		MainGameplay.paused = true;
 		Engine.Run(2);

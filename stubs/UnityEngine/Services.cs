@@ -1,9 +1,11 @@
 // Stand-in for Unity's services: Debug (prints), Gizmos (draws nothing), Input and Application
-// (static values the host sets), PlayerPrefs (in memory), Resources (assets the host registers by
-// path), SceneManager (runs the builder the host registered under a scene's name, at the start of
+// (static values the host sets), PlayerPrefs (kept in a file by Save), Resources (assets the host
+// registers by path), SceneManager (runs the builder the host registered under a scene's name, at the start of
 // the next frame) and WWW (a real HTTP GET on a background task, through the http_proxy setting).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -32,8 +34,24 @@ namespace UnityEngine {
 		public static string version = "1.0";
 	}
 
+	/// <summary>
+	/// Kept between runs as Unity keeps them: read from PlayerPrefs.txt beside the program when first
+	/// used, one "kind key value" line each (tab-separated), and written there by Save.
+	/// </summary>
 	public static class PlayerPrefs {
-		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		static readonly string file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
+		static Dictionary<string, object> loaded;
+		static Dictionary<string, object> values {
+			get {
+				if (loaded != null) return loaded;
+				loaded = new Dictionary<string, object>();
+				foreach (string line in File.Exists(file) ? File.ReadAllLines(file) : new string[0]) {
+					string[] w = line.Split('\t', 3);
+					loaded[w[1]] = w[0] == "int" ? int.Parse(w[2], CultureInfo.InvariantCulture) : w[0] == "float" ? float.Parse(w[2], CultureInfo.InvariantCulture) : (object)w[2];
+				}
+				return loaded;
+			}
+		}
 		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
@@ -41,6 +59,11 @@ namespace UnityEngine {
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static void DeleteAll() { values.Clear(); }
+		public static void Save() {
+			var lines = new List<string>();
+			foreach (var v in values) lines.Add((v.Value is int ? "int" : v.Value is float ? "float" : "string") + "\t" + v.Key + "\t" + System.Convert.ToString(v.Value, CultureInfo.InvariantCulture));
+			File.WriteAllLines(file, lines);
+		}
 	}
 
 	public static class Resources {
