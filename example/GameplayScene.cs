@@ -3,9 +3,10 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// The scene "Gameplay" as the editor saved it: "Main", the player's "Bus" at the origin facing +z,
-/// three stops along the road (BusStop0 at z 40, BusStop1 at 120, BusStop2 at 200, the final one),
-/// the passengers' pool, the cameras and the intro, the panels, the lights and the steering controls.
+/// The scene "Gameplay" as the editor saved it: "Main", the player's "Bus" (tagged "Car") at the
+/// origin facing +z, three stops along the road (BusStop0 at z 40, BusStop1 at 120, BusStop2 at 200,
+/// the final one), the passengers' pool, the cameras and the intro, the panels, the lights and the
+/// steering controls.
 /// </summary>
 public static class GameplayScene {
 	public static void Build() {
@@ -121,6 +122,7 @@ public static class GameplayScene {
 	// two seats between them.
 	static Vehicle BuildBus(GameObject root, MainGameplay main) {
 		GameObject g = Make.Obj("Bus", root);
+		g.tag = "Car";
 		Vehicle v = g.AddComponent<Vehicle>();
 		v.main = main;
 		v.rigidbody = g.AddComponent<Rigidbody>();

@@ -6,8 +6,9 @@ using UnityEngine;
 /// The gameplay scene's world east of the bus's road (the bus drives along x 0): a street loop for
 /// cars and bikes (northbound at x 30, southbound at x 40, z -60 to 300) with a side street east
 /// at z 150 ending in a dead end, pedestrians' sidewalk pairs, the pool "Traffic" and its prefabs,
-/// traffic lights at z 105, a pedestrian crossing at z 60, a railway crossing at z 200, a police
-/// check, a speed radar, a parked car, and the bus parts as objects of their own.
+/// traffic lights at z 105, a pedestrian crossing at z 60, a railway crossing at z 200 with its
+/// approach at z 180, a police check at z 155, a speed radar at z 120, a car parked at z 88 by the
+/// northbound lane, and the bus parts as objects of their own.
 /// </summary>
 public static class World {
 	public static void Build(GameObject root, MainGameplay main) {
@@ -74,12 +75,17 @@ public static class World {
 		rail.target_train_pos = Make.Obj("TrainTarget", root, 70, 0, 200).transform;
 		rail.halo_0 = Make.Obj("RailHalo0", root, 27, 3, 196);
 		rail.halo_1 = Make.Obj("RailHalo1", root, 43, 3, 204);
+		// The crossing's approach on the northbound lane, where the player's bus starts the train.
+		Box("RailApproach", rail.gameObject, -21, -20, 8, 4, true);
 
 		TrecerePietoni crossing = Make.Add<TrecerePietoni>(root, "PedestrianCrossing", 35, 0, 60);
-		crossing.human = Ragdoll(root, "CrossingWalker");
+		crossing.human = Ragdoll(crossing.gameObject, "CrossingWalker");
 		crossing.human.tag = "TrafficHuman";
 		crossing.human.transform.position = new Vector3(26, 0, 60);
-		crossing.main_human_collider = crossing.human.AddComponent<BoxCollider>();
+		BoxCollider walker = crossing.human.AddComponent<BoxCollider>();
+		walker.size = new Vector3(0.6f, 2, 1.2f);
+		walker.isTrigger = true;
+		crossing.main_human_collider = walker;
 		crossing.anim = crossing.human.AddComponent<Animator>();
 		crossing.path_script = crossing.human.AddComponent<SWS.splineMove>();
 		crossing.path_script.waypoints = new[] { Make.Obj("CrossingStart", root, 26, 0, 60).transform, Make.Obj("CrossingEnd", root, 44, 0, 60).transform };
@@ -90,19 +96,24 @@ public static class World {
 		crossing.traffic_stop_0 = Box("CrossingStopNorth", root, 30, 60, 4, 4, true);
 		crossing.traffic_stop_1 = Box("CrossingStopSouth", root, 40, 60, 4, 4, true);
 
-		Police police = Make.Add<Police>(root, "Police", 22, 0, 130);
+		// The police check stands by the northbound lane; its point is a zone on the lane.
+		Police police = Make.Add<Police>(root, "Police", 22, 0, 148);
 		police.policeman = Ragdoll(police.gameObject, "Policeman");
 		police.anim = police.policeman.AddComponent<Animation>();
 		police.path_follow = police.policeman.AddComponent<SWS.splineMove>();
 		police.last_point = Make.Obj("PoliceLastPoint", police.gameObject, 0, 0, 4).transform;
 		police.path_follow.waypoints = new[] { Make.Obj("PoliceStartPoint", police.gameObject).transform, police.last_point };
-		Point point = Make.Add<Point>(root, "PolicePoint", 22, 0, 140);
+		Point point = Box("PolicePoint", root, 30, 155, 6, 10, true).gameObject.AddComponent<Point>();
 		point.to_hide = Make.Obj("PolicePointMarker", point.gameObject);
 		point.rotable = Make.Obj("PolicePointArrow", point.gameObject).transform;
 		point.police = police;
 		point.company = point.gameObject.AddComponent<Company>();
 
-		Radar radar = Make.Add<Radar>(root, "Radar", 22, 0, 170);
+		// The radar by the road watches the northbound lane, a 40 km/h street.
+		BoxCollider radar_zone = Box("Radar", root, 22, 120, 8, 4, true);
+		radar_zone.center = new Vector3(8, 0, 0);
+		Radar radar = radar_zone.gameObject.AddComponent<Radar>();
+		radar.speed_limit = 40;
 		GameObject[] flares = new GameObject[5];
 		for (int i = 0; i < 5; i++) {
 			flares[i] = Make.Obj(i < 3 ? "RadarRedFlare" + i : "RadarBlueFlare" + (i - 3), radar.gameObject);
@@ -114,7 +125,7 @@ public static class World {
 		radar.blue_flare0 = flares[3];
 		radar.blue_flare1 = flares[4];
 
-		ParkedCar parked = Box("ParkedCar", root, 22, 80, 2, 4, false).gameObject.AddComponent<ParkedCar>();
+		ParkedCar parked = Box("ParkedCar", root, 28.5f, 88, 2, 4, false).gameObject.AddComponent<ParkedCar>();
 		parked.alarm = parked.gameObject.AddComponent<AudioSource>();
 
 		BusParts(root);

@@ -15,4 +15,43 @@ public class Vehicle : MonoBehaviour {
 	public void Suspensions(bool down) {
 		body.localPosition += Vector3.up * (down ? -0.1f : 0.1f);
 	}
+
+	/// <summary>
+	/// The world's places react to the bus driving into their triggers: a railway crossing's approach
+	/// (a trigger under the crossing), a speed radar, a police point, and the pedestrians it hits.
+	/// </summary>
+	void OnTriggerEnter(Collider col) {
+		CaleFerata rail = Parent<CaleFerata>(col);
+		Radar radar = col.GetComponent<Radar>();
+		Point point = col.GetComponent<Point>();
+		if(rail != null){
+			rail.Initiate();
+		}
+		if(radar != null && vehicleController.vehicleSpeed_Km > radar.speed_limit){
+			radar.StartSiren();
+		}
+		if(point != null){
+			point.Hide();
+			if(point.police != null){
+				point.police.MoveToVehicle(transform);
+			}
+		}
+		if(col.tag == "TrafficHuman"){
+			if(col.GetComponent<AI_Human>() != null){
+				col.GetComponent<AI_Human>().Hit();
+			}else if(Parent<TrecerePietoni>(col) != null){
+				Parent<TrecerePietoni>(col).Hit();
+			}
+		}
+	}
+
+	void OnTriggerExit(Collider col) {
+		if(col.GetComponent<Point>() != null){
+			col.GetComponent<Point>().Unhide();
+		}
+	}
+
+	static T Parent<T>(Collider col) where T : Component {
+		return col.transform.parent != null ? col.transform.parent.GetComponent<T>() : null;
+	}
 }

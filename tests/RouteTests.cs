@@ -6,7 +6,7 @@ using Xunit;
 
 public class RouteTests {
 	// Builds the scene "Gameplay" and runs its first frame, where the first stop spawns its passengers.
-	static MainGameplay Start(int seed, int route = 0) {
+	internal static MainGameplay Start(int seed, int route = 0) {
 		Level.route = route;
 		Level.multiplayer = 0;
 		MainGameplay.paused = false;

@@ -94,7 +94,7 @@ public class TrafficTests {
 	}
 
 	[Fact]
-	public void PedestriansWalkTheirPairsAvoidEachOtherFallAndLeave() {
+	public void PedestriansWalkTheirPairsAvoidEachOtherAndLeave() {
 		MainGameplay main = Scene(out GameObject bus);
 		main.traffic_humans.Go(main, bus, 150, 250, 4);
 		AI_Human[] near = Live<AI_Human>();
@@ -118,15 +118,6 @@ public class TrafficTests {
 		b.transform.position = a.transform.position;
 		Engine.Run(0.12f);
 		Assert.InRange(Quaternion.Angle(heading, a.transform.rotation), 10, 30);
-
-		Vector3 at = a.transform.position;
-		a.Hit();
-		Engine.Run(0.5f);
-		Near(at, a.transform.position);
-		Assert.False(a.main_collider.enabled);
-		Assert.True(a.animator.playback_stopped);
-		Assert.All(a.human.GetComponentsInChildren<Rigidbody>(), r => Assert.False(r.isKinematic));
-		Assert.All(a.human.GetComponentsInChildren<Collider>(), c => Assert.True(c.enabled));
 
 		bus.transform.position = new Vector3(0, 0, -1000);
 		Engine.Run(3.1f);

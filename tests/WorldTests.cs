@@ -18,15 +18,30 @@ public class WorldTests {
 
 	static string Last(Animation a) { return a.played.Last(); }
 
+	// The gameplay scene with the player's bus put on the northbound lane at z, driving north at the
+	// speed; the next frame's physics sees where it drives into.
+	static Vehicle OnTheLane(float z, float speed, int seed = 1) {
+		Engine.Reset();
+		Vehicle v = RouteTests.Start(seed).vehicle;
+		v.transform.position = new Vector3(30, 0, z);
+		v.rigidbody.velocity = new Vector3(0, 0, speed);
+		return v;
+	}
+
 	[Fact]
-	public void RailwayCrossingClosesForTheTrainAndOpensBehindIt() {
-		CaleFerata rail = Built<CaleFerata>();
+	public void RailwayCrossingClosesAsTheBusApproachesAndOpensBehindTheTrain() {
+		Vehicle bus = OnTheLane(150, 10);
+		CaleFerata rail = Object.FindObjectOfType<CaleFerata>();
 		Assert.Equal("open fast", Last(rail.bariera0.anim));
-		rail.Initiate();
+		Engine.Run(1.9f);
+		Assert.False(rail.already_done);
+		bus.transform.position = new Vector3(30, 0, 171.9f);
+		Engine.Step(Engine.FrameTime);
+		bus.rigidbody.velocity = Vector3.zero;
 		Assert.True(Last(rail.bariera0.anim) == "close fast" && Last(rail.bariera1.anim) == "close fast");
 		Assert.True(rail.dont_cross0.tag == "caleferata_stop" && rail.dont_cross1.tag == "caleferata_stop");
 		Assert.True(rail.bell.isPlaying && rail.train_sound.isPlaying && !rail.traffic_go);
-		Engine.Run(0.6f);
+		Engine.Run(0.58f);
 		Assert.True(rail.halo_0.activeSelf && rail.halo_1.activeSelf);
 		TrafficTests.Near(new Vector3(28, 0, 200), rail.train.transform.position);
 		Engine.Run(1.6f);
@@ -35,13 +50,25 @@ public class WorldTests {
 		Assert.True(!rail.bell.isPlaying && rail.train_sound.isPlaying && rail.traffic_go);
 		Engine.Run(1.8f);
 		Assert.True(rail.train == null && !rail.train_sound.isPlaying);
-		rail.Initiate();
+		bus.transform.position = new Vector3(30, 0, 160);
+		Engine.Step(Engine.FrameTime);
+		bus.transform.position = new Vector3(30, 0, 172.1f);
+		Engine.Step(Engine.FrameTime);
 		Assert.True(rail.bell.plays == 1 && rail.train_sound.plays == 1 && rail.bariera0.anim.played.Count == 3);
 	}
 
 	[Fact]
-	public void PedestrianCrossingTagsWhereTheWalkerIsAndFallsWhenHit() {
-		TrecerePietoni cross = Built<TrecerePietoni>();
+	public void PedestrianCrossingTagsWhereTheWalkerIsAndPedestriansTheBusHitsFall() {
+		Vehicle bus = OnTheLane(0, 0);
+		TrecerePietoni cross = Object.FindObjectOfType<TrecerePietoni>();
+		AI_Human walker = Object.FindObjectsOfType<AI_Human>().First(h => h.transform.position.z > 0);
+		// The bus drives into the pedestrian from 8 behind and halts.
+		Action<Transform> hit = h => {
+			bus.transform.position = h.position - new Vector3(0, 0, 8);
+			bus.rigidbody.velocity = new Vector3(0, 0, 10);
+			Engine.Run(0.3f);
+			bus.rigidbody.velocity = Vector3.zero;
+		};
 		Assert.Equal("Untagged", cross.trigger_om.tag);
 		Engine.Run(1);
 		Assert.Equal("trecere_pietoni", cross.trigger_om.tag);
@@ -50,35 +77,45 @@ public class WorldTests {
 		Assert.True(cross.traffic_stop_0.tag == "Untagged" && cross.traffic_stop_1.tag == "traffic_stop_trecere");
 		Rigidbody[] limbs = cross.human.GetComponentsInChildren<Rigidbody>();
 		Assert.All(limbs, r => Assert.True(r.isKinematic));
+		hit(cross.human.transform);
 		Vector3 at = cross.human.transform.position;
-		cross.Hit();
 		Engine.Run(0.5f);
 		TrafficTests.Near(at, cross.human.transform.position);
 		Assert.False(cross.main_human_collider.enabled);
 		Assert.True(cross.anim.playback_stopped);
 		Assert.All(limbs, r => Assert.False(r.isKinematic));
+
+		hit(walker.transform);
+		at = walker.transform.position;
+		Engine.Run(0.5f);
+		TrafficTests.Near(at, walker.transform.position);
+		Assert.False(walker.main_collider.enabled);
+		Assert.True(walker.animator.playback_stopped);
+		Assert.All(walker.human.GetComponentsInChildren<Rigidbody>(), r => Assert.False(r.isKinematic));
+		Assert.All(walker.human.GetComponentsInChildren<Collider>(), c => Assert.True(c.enabled));
 	}
 
 	[Fact]
-	public void PoliceWalksToTheBusAndThePointHidesUntilFree() {
-		Police police = Built<Police>();
+	public void PoliceWalksToTheBusThatStopsAtThePointAndThePointHidesUntilFree() {
+		Vehicle bus = OnTheLane(143.9f, 10);
+		Police police = Object.FindObjectOfType<Police>();
 		Point point = Object.FindObjectOfType<Point>();
-		Transform spot = new GameObject("Spot").transform;
-		spot.position = new Vector3(22, 0, 136);
-		police.MoveToVehicle(spot);
-		TrafficTests.Near(spot.position, police.last_point.position);
-		Engine.Run(1.5f);
-		TrafficTests.Near(spot.position, police.path_follow.transform.position);
-		Engine.Run(1);
+		Engine.Step(Engine.FrameTime);
+		bus.rigidbody.velocity = Vector3.zero;
+		Assert.False(point.to_hide.activeSelf);
+		TrafficTests.Near(bus.transform.position, police.last_point.position);
+		Engine.Run(2.5f);
+		TrafficTests.Near(bus.transform.position, police.path_follow.transform.position);
 		Assert.Equal(new[] { "anim_stop", "Take 001", "checking" }, police.anim.played);
 
-		point.Hide();
-		Assert.False(point.to_hide.activeSelf);
-		point.Unhide();
+		// Leaving the point: it stays hidden while its police is there, else shows again after 3 s.
+		bus.transform.position += new Vector3(0, 0, 30);
 		Engine.Run(3.5f);
 		Assert.False(point.to_hide.activeSelf);
 		point.police = null;
-		point.Unhide();
+		bus.transform.position = point.transform.position;
+		Engine.Step(Engine.FrameTime);
+		bus.transform.position += new Vector3(0, 0, 30);
 		Engine.Run(2.9f);
 		Assert.False(point.to_hide.activeSelf);
 		Engine.Run(0.2f);
@@ -86,18 +123,42 @@ public class WorldTests {
 	}
 
 	[Fact]
-	public void RadarGivesTheLimitAndFlashesForFourSeconds() {
-		Radar radar = Built<Radar>();
-		Func<string> flares = () => string.Concat(new[] { radar.red_flare0, radar.red_flare1, radar.red_flare2, radar.blue_flare0, radar.blue_flare1 }.Select(f => f.activeSelf ? 1 : 0));
-		Assert.Equal(90, radar.GetSpeedLimit());
+	public void RadarFlashesForFourSecondsWhenTheBusPassesAboveTheLimitOnly() {
+		Func<Radar, string> flares = radar => string.Concat(new[] { radar.red_flare0, radar.red_flare1, radar.red_flare2, radar.blue_flare0, radar.blue_flare1 }.Select(f => f.activeSelf ? 1 : 0));
+		OnTheLane(111.9f, 11);
+		Engine.Run(1);
+		Assert.Equal("00000", flares(Object.FindObjectOfType<Radar>()));
+		OnTheLane(111.9f, 11.2f);
+		Radar radar = Object.FindObjectOfType<Radar>();
 		Engine.Step(Engine.FrameTime);
-		Assert.Equal("10001", flares());
+		Assert.Equal("10001", flares(radar));
 		Engine.Run(0.5f);
-		Assert.Equal("01110", flares());
+		Assert.Equal("01110", flares(radar));
 		Engine.Run(3.1f);
-		Assert.Equal("11001", flares());
+		Assert.Equal("11001", flares(radar));
 		Engine.Run(0.5f);
-		Assert.Equal("00000", flares());
+		Assert.Equal("00000", flares(radar));
+	}
+
+	[Fact]
+	public void TheBusIsACarToTheParkedCarsAlarmAndToTheTraffic() {
+		Vehicle bus = OnTheLane(78, 0);
+		ParkedCar parked = Object.FindObjectOfType<ParkedCar>();
+		for (int i = 0; i < 10; i++) {
+			bus.rigidbody.velocity = new Vector3(0, 0, i % 2 == 0 ? 20 : -20);
+			Engine.Run(1);
+		}
+		Assert.InRange(parked.alarm.plays, 1, 9);
+
+		bus.rigidbody.velocity = Vector3.zero;
+		AI_Car car = Object.FindObjectsOfType<AI_Car>().First(c => c.transform.position.x == 30 && c.transform.forward.z > 0.9f);
+		float z = car.transform.position.z;
+		bus.transform.position = new Vector3(30, 0, z + 15);
+		Engine.Run(1);
+		Assert.InRange(car.transform.position.z, z + 1, z + 6);
+		z = car.transform.position.z;
+		Engine.Run(1);
+		Assert.Equal(z, car.transform.position.z);
 	}
 
 	[Fact]
@@ -170,18 +231,6 @@ public class WorldTests {
 		Assert.Equal(2, shots());
 		rear.render_camera = false;
 		Assert.Equal(0, shots());
-
-		ParkedCar car = Object.FindObjectOfType<ParkedCar>();
-		GameObject other = new GameObject("Hitter");
-		other.AddComponent<BoxCollider>();
-		foreach (string tag in new[] { "Traffic", "Car" }) {
-			other.tag = tag;
-			for (int i = 0; i < 20; i++) {
-				other.transform.position = car.transform.position + Vector3.up * (i % 2 * 9);
-				Engine.Step(Engine.FrameTime);
-			}
-			Assert.InRange(car.alarm.plays, tag == "Car" ? 1 : 0, tag == "Car" ? 9 : 0);
-		}
 
 		Barrier barrier = Object.FindObjectOfType<Barrier>();
 		barrier.Close();
