@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 /// on standard input, one a line:
 ///   wait SECONDS                        runs frames
 ///   call OBJECT.Method [ARGS]           a button wired to a method, or a tap (OnClick, OnPress true)
-///   set OBJECT.Component.member VALUE   typing into a label, pushing the bus (Rigidbody.velocity 0,0,8)
+///   set OBJECT.Component.member VALUE   typing into a label, a finger on a pedal (Pedal_Gas.UISlider.value 0)
 ///   touch X Y                           UICamera.lastTouchPosition
 ///   show OBJECT                         prints its components' public fields
 /// When the input ends, the player has quit and the PlayerPrefs are saved.

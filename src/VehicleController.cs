@@ -27,7 +27,8 @@ public class VehicleController : MonoBehaviour {
 			if(pedals[i].brake){
 				brake = Mathf.Max(brake, press);
 			}
-			// Full gas adds 2 m/s each second along the bus's forward, up to 20 m/s; a held bus takes none.
+			// Full gas adds 2 m/s each second along the bus's forward, up to 20 m/s; a held bus
+			// takes none.
 			if(pedals[i].gas && press > 0 && !rb.isKinematic){
 				rb.velocity = Vector3.MoveTowards(rb.velocity, transform.forward * 20, press * 2 * Time.deltaTime);
 			}

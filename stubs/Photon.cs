@@ -167,7 +167,8 @@ public static class PhotonNetwork {
 		rooms.Add(new RoomInfo(roomName, playerCount, maxPlayers, isOpen));
 	}
 
-	/// <summary>The host's part: another player joins the current room, null where it is closed or full.</summary>
+	/// <summary>The host's part: another player joins the current room; null where it is closed or
+	/// full.</summary>
 	public static PhotonPlayer AddRemotePlayer(int id, string name) {
 		if (!Open(room)) return null;
 		var p = new PhotonPlayer(id, name, false);

@@ -20,9 +20,9 @@ public class WorldTests {
 
 	// The gameplay scene with the player's bus put on the northbound lane at z, driving north at the
 	// speed; the next frame's physics sees where it drives into.
-	static Vehicle OnTheLane(float z, float speed, int seed = 1) {
+	static Vehicle OnTheLane(float z, float speed) {
 		Engine.Reset();
-		Vehicle v = RouteTests.Start(seed).vehicle;
+		Vehicle v = RouteTests.Start(1).vehicle;
 		v.transform.position = new Vector3(30, 0, z);
 		v.rigidbody.velocity = new Vector3(0, 0, speed);
 		return v;

@@ -1,7 +1,8 @@
 // Stand-in for Unity's services: Debug (prints), Gizmos (draws nothing), Input and Application
 // (static values the host sets), PlayerPrefs (kept in a file by Save), Resources (assets the host
-// registers by path), SceneManager (runs the builder the host registered under a scene's name, at the start of
-// the next frame) and WWW (a real HTTP GET on a background task, through the http_proxy setting).
+// registers by path), SceneManager (runs the builder the host registered under a scene's name, at
+// the start of the next frame) and WWW (a real HTTP GET on a background task, through the
+// http_proxy setting).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
