@@ -37,17 +37,20 @@ public class Vehicle : MonoBehaviour {
 			}
 		}
 		if(col.tag == "TrafficHuman"){
-			if(col.GetComponent<AI_Human>() != null){
-				col.GetComponent<AI_Human>().Hit();
-			}else if(Parent<TrecerePietoni>(col) != null){
-				Parent<TrecerePietoni>(col).Hit();
+			AI_Human human = col.GetComponent<AI_Human>();
+			TrecerePietoni crossing = Parent<TrecerePietoni>(col);
+			if(human != null){
+				human.Hit();
+			}else if(crossing != null){
+				crossing.Hit();
 			}
 		}
 	}
 
 	void OnTriggerExit(Collider col) {
-		if(col.GetComponent<Point>() != null){
-			col.GetComponent<Point>().Unhide();
+		Point point = col.GetComponent<Point>();
+		if(point != null){
+			point.Unhide();
 		}
 	}
 
