@@ -19,6 +19,7 @@ public class BusDoor : MonoBehaviour {
     public void Open () {
         anim.Play( open_anim );
         door_open = true;
+        check_door_closed = false;
     }
 
     public void Close () {

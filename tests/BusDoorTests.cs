@@ -23,5 +23,12 @@ public class BusDoorTests {
 		Engine.Run(0.6f);
 		Assert.False(door.door_open);
 		Assert.Equal("door_close", door.anim.played[1]);
+
+		// Opened again while it closes, the door stays open.
+		door.Close();
+		Engine.Run(0.5f);
+		door.Open();
+		Engine.Run(1.1f);
+		Assert.True(door.door_open);
 	}
 }
