@@ -286,7 +286,8 @@ public class VehicleMultiplayer : MonoBehaviour {
 	}
 		
 	 /// <summary>
-	 /// Only the right side also switches the trailer's blinker. dir 0 clears both flags as well.
+	 /// Only the right side also switches the trailer's blinker; dir 0 turns it off with the rest
+	 /// and clears both flags as well.
 	 /// </summary>
 	 public void Blinkers(int dir, bool b) {
 		if(dir == -1) { //left
@@ -306,6 +307,9 @@ public class VehicleMultiplayer : MonoBehaviour {
 			}
 		    for(int l = 0; l < blinkers_left.Length; l++) {
 				blinkers_left[l].TurnLight(false);
+			}
+			if(trailer != null) {
+			    trailer.blinkers_right.TurnLight(false);
 			}
 			leftBlinkers = false;
 			rightBlinkers = false;

@@ -83,16 +83,20 @@ public class MultiplayerTests {
 		Assert.NotEqual(wheel, vm.wheels_f[0].transform.localRotation);
 		Assert.True(vm.hud_text.gameObject.activeSelf);
 
-		main.multiplayer_gpgs.SendVehicleStats(2, -1, -50, 1, 1, 1);
+		main.multiplayer_gpgs.SendVehicleStats(2, 1, -50, 1, 1, 1);
 		PhotonNetwork.OnEventCall(52, Last(anna, 52), 2);
 		Engine.Run(1);
 		Assert.Same(vm.high_beam[0].matOn, vm.high_beam[0].GetComponent<MeshRenderer>().material);
 		Assert.Same(vm.stops[0].matOn, vm.stops[0].GetComponent<MeshRenderer>().material);
-		Assert.True(vm.leftBlinkers && vm.sound_horn.isPlaying && vm.bus_doors[0].door_open);
+		Assert.True(vm.rightBlinkers && vm.sound_horn.isPlaying && vm.bus_doors[0].door_open);
+		// The hazards switch the turn signal off while it is lit, the trailer's too.
+		MeshRenderer trailer = vm.trailer.blinkers_right.GetComponent<MeshRenderer>();
+		while (trailer.material != vm.trailer.blinkers_right.matOn) Engine.Step(Engine.FrameTime);
 		main.multiplayer_gpgs.SendVehicleStats(0, -50, 1, 0, -50, -50);
 		PhotonNetwork.OnEventCall(52, Last(anna, 52), 2);
 		Engine.Run(2);
-		Assert.False(vm.leftBlinkers || vm.sound_horn.isPlaying);
+		Assert.False(vm.rightBlinkers || vm.sound_horn.isPlaying);
+		Assert.Same(vm.trailer.blinkers_right.matOff, trailer.material);
 		Assert.True(vm.bus_doors[0].door_open);
 		Assert.Same(vm.low_beam[0].matOff, vm.low_beam[0].GetComponent<MeshRenderer>().material);
 		bool[] hazard = new bool[50];
