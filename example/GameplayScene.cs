@@ -78,14 +78,16 @@ public static class GameplayScene {
 		intro.cam_pos_2 = at[2];
 		intro.cam_pos_3 = at[3];
 
-		// The screen: the driving panel with the door buttons, wheel and pedals; bars, fade, tutorials.
+		// The screen, seen by the UI camera a unit a pixel: the driving panel with the door buttons,
+		// the wheel (its centre at 250, 200) and pedals; bars, fade, tutorials.
 		GameObject ui = Make.Obj("UI", root);
+		Make.Add<Camera>(ui, "UICamera").gameObject.AddComponent<UICamera>();
 		PauseFlyPanel hud = Panel(ui, "Panel_Drive", true);
 		main.main_panels = new[] { hud };
 		main.Container_Doors = Make.Obj("Container_Doors", hud.gameObject);
 		main.btn_doors_open = Make.Obj("btn_doors_open", main.Container_Doors);
 		main.btn_doors_close = Make.Obj("btn_doors_close", main.Container_Doors);
-		UISteeringWheel wheel = Make.Add<UISteeringWheel>(hud.gameObject, "SteeringWheel");
+		UISteeringWheel wheel = Make.Add<UISteeringWheel>(hud.gameObject, "SteeringWheel", 250, 200);
 		wheel.main = main;
 		wheel.shweel_sprite = Make.Add<UIWidget>(wheel.gameObject, "SteeringWheel_sprite");
 		foreach (string p in new[] { "Pedal_Gas", "Pedal_Brake" }) {

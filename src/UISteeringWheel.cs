@@ -15,7 +15,7 @@ public class UISteeringWheel : MonoBehaviour {
 	void Start()
 	{
 		wheelBeingHeld = false;
-		wheelCenter = shweel_sprite.transform.localPosition;
+		wheelCenter = UICamera.mainCamera.WorldToScreenPoint(shweel_sprite.transform.position);
 		wheelAngle = 0f;
 	}
 

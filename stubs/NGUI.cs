@@ -34,6 +34,8 @@ public class UICamera : MonoBehaviour {
 	public static GameObject hoveredObject;
 	public static MouseOrTouch currentTouch = new MouseOrTouch();
 	public static Vector2 lastTouchPosition;
+	/// <summary>The camera of the scene's first UICamera.</summary>
+	public static Camera mainCamera { get { return FindObjectOfType<UICamera>().GetComponent<Camera>(); } }
 
 	public static void Notify(GameObject go, string funcName, object obj) {
 		if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj);

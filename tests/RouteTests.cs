@@ -171,9 +171,9 @@ public class RouteTests {
 		GameObject wheel = GameObject.Find("SteeringWheel");
 		VehicleController vc = main.vehicle.vehicleController;
 		main.vehicle.rigidbody.velocity = new Vector3(0, 0, 60 / 3.6f);
-		UICamera.lastTouchPosition = new Vector2(0, 100);
+		UICamera.lastTouchPosition = new Vector2(250, 300);
 		UICamera.Notify(wheel, "OnPress", true);
-		UICamera.lastTouchPosition = new Vector2(100, 0);
+		UICamera.lastTouchPosition = new Vector2(350, 200);
 		Engine.Step(Engine.FrameTime);
 		Assert.Equal(0.144f, vc.steer, 3);
 		Engine.Run(1);

@@ -96,8 +96,10 @@ namespace UnityEngine {
 
 	public class ParticleSystem : Component { }
 
+	/// <summary>A world unit is a screen pixel, both ways.</summary>
 	public class Camera : Behaviour {
 		public static Camera current;
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
+		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
 	}
 }
