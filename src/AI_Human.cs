@@ -44,6 +44,10 @@ public class AI_Human : MonoBehaviour {
 		// The int range gives 0 or 1, a random first target.
 		curr_wp = Random.Range(0, 2);
 		player = m_player;
+		// A pedestrian hit before its despawn stands up again.
+		SetRagdoll(false);
+		main_collider.enabled = true;
+		animator.enabled = true;
 		hit = false;
 		go = true;
 	}
@@ -135,7 +139,7 @@ public class AI_Human : MonoBehaviour {
 	}
 
 	public void Hit () {
-		animator.StopPlayback();
+		animator.enabled = false;
 		// The main collider is disabled so the limb colliders take the hits.
 		main_collider.enabled = false;
 		SetRagdoll (true);

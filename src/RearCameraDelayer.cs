@@ -7,7 +7,7 @@ public class RearCameraDelayer : MonoBehaviour {
 	public bool render_camera = false;
 	
 	public void DelayRendering(float delay){
-		if(render_camera == true){
+		if(render_camera == false){
 			camera = GetComponent<Camera>();
 			render_camera = true;
 			StartCoroutine(FlashCamera(delay));

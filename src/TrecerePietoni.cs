@@ -52,7 +52,7 @@ public class TrecerePietoni : MonoBehaviour {
 		SetRagdoll (true);
 		// The spline is paused so the path stops moving the body once it goes limp.
 		path_script.Pause(0f);
-		anim.StopPlayback();
+		anim.enabled = false;
 	}
 
 	/// <summary>

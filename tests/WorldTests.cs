@@ -82,7 +82,7 @@ public class WorldTests {
 		Engine.Run(0.5f);
 		TrafficTests.Near(at, cross.human.transform.position);
 		Assert.False(cross.main_human_collider.enabled);
-		Assert.True(cross.anim.playback_stopped);
+		Assert.False(cross.anim.enabled);
 		Assert.All(limbs, r => Assert.False(r.isKinematic));
 
 		hit(walker.transform);
@@ -90,9 +90,20 @@ public class WorldTests {
 		Engine.Run(0.5f);
 		TrafficTests.Near(at, walker.transform.position);
 		Assert.False(walker.main_collider.enabled);
-		Assert.True(walker.animator.playback_stopped);
+		Assert.False(walker.animator.enabled);
 		Assert.All(walker.human.GetComponentsInChildren<Rigidbody>(), r => Assert.False(r.isKinematic));
 		Assert.All(walker.human.GetComponentsInChildren<Collider>(), c => Assert.True(c.enabled));
+
+		// Despawned far from the bus and spawned again, the fallen walker stands up.
+		do {
+			bus.transform.position = new Vector3(0, 0, -1000);
+			Engine.Run(3.1f);
+			bus.transform.position = Vector3.zero;
+			Engine.Run(2.1f);
+		} while (!walker.gameObject.activeSelf);
+		Assert.True(walker.main_collider.enabled && walker.animator.enabled);
+		Assert.All(walker.human.GetComponentsInChildren<Rigidbody>(), r => Assert.True(r.isKinematic));
+		Assert.All(walker.human.GetComponentsInChildren<Collider>(), c => Assert.False(c.enabled));
 	}
 
 	[Fact]
@@ -223,10 +234,9 @@ public class WorldTests {
 		Camera cam = rear.GetComponent<Camera>();
 		Func<int> shots = () => { int n = 0; for (int f = 0; f < 60; f++) { Engine.Step(Engine.FrameTime); n += cam.enabled ? 1 : 0; } return n; };
 		rear.RenderOnce();
-		rear.DelayRendering(0.5f);
 		Assert.True(cam.enabled);
 		Assert.Equal(0, shots());
-		rear.render_camera = true;
+		rear.DelayRendering(0.5f);
 		rear.DelayRendering(0.5f);
 		Assert.Equal(2, shots());
 		rear.render_camera = false;

@@ -22,14 +22,12 @@ namespace UnityEngine {
 		public float speed = 1f;
 		public float length = 1f;
 		public string state = "";
-		public bool playback_stopped;
 		float until = float.MinValue;
 		public void Play(string name) {
 			state = name;
 			until = Time.time + length;
 		}
 		public void CrossFade(string name, float transitionDuration) { Play(name); }
-		public void StopPlayback() { playback_stopped = true; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(Time.time < until ? state : ""); }
 	}
 
