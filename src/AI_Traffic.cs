@@ -28,7 +28,7 @@ public class AI_Traffic : MonoBehaviour{
         minimumDistance = minDist;
         maximumDistance = maxDist;
         maxCars = mcars;
-        allow_trucks = false;
+        allow_trucks = m_allowTrucks;
         // Device tier overrides the mcars argument; for tiers other than 1 to 3 the passed value
         // stays.
         if(Level.GetDeviceRange() == 1){

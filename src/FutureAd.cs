@@ -23,13 +23,13 @@ public class FutureAd : MonoBehaviour {
 		// Wait for download to complete
 		yield return www;
 		
-		// The downloaded text is split on commas: the first field goes to variabila, the second to
-		// link_app, and any further fields are ignored.
+		// The downloaded text is split on commas: the first field goes to variabila, the second, where
+		// there is one, to link_app, and any further fields are ignored.
 		if(www.error == null && www.text != string.Empty)
 		{
 			string[] adString = www.text.Split(',');
 			variabila = adString[0];
-			link_app = adString[1];
+			link_app = adString.Length > 1 ? adString[1] : link_app;
 
 			// The image is requested only after the text arrives, so a failed text download leaves
 			// textura unchanged.

@@ -80,6 +80,7 @@ namespace UnityEngine {
 			get { return materials[0]; }
 			set { materials[0] = value; }
 		}
+		public Material sharedMaterial { get { return materials[0]; } }
 	}
 
 	public class MeshRenderer : Renderer { }
