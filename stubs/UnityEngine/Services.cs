@@ -79,8 +79,8 @@ namespace UnityEngine {
 		byte[] data;
 		public string error { get; private set; }
 		public WWW(string url) {
+			string proxy = Environment.GetEnvironmentVariable("http_proxy");
 			task = Task.Run(async () => {
-				string proxy = Environment.GetEnvironmentVariable("http_proxy");
 				var handler = new HttpClientHandler { UseProxy = !string.IsNullOrEmpty(proxy) };
 				if (handler.UseProxy) handler.Proxy = new WebProxy(proxy);
 				try {
