@@ -63,19 +63,19 @@ public class AI_Traffic : MonoBehaviour{
                 // qualifies only when the player is nearer its next waypoint on one flip and
                 // farther on the other; over repeated passes both travel directions get spawned.
                 int start = Random.Range(0,2);
-                float _greater;
-                float _smaller;
+                float greater;
+                float smaller;
                 if(start == 0){
-                    _greater = pdist_nwp_next;
-                    _smaller = pdist_nwp;
+                    greater = pdist_nwp_next;
+                    smaller = pdist_nwp;
                 }else{
-                    _greater = pdist_nwp;
-                    _smaller = pdist_nwp_next;
+                    greater = pdist_nwp;
+                    smaller = pdist_nwp_next;
                 }
                 
                 // Initial fill uses a fixed 15 to 50 unit ring instead of the configured
                 // distances, so traffic is visible around the player at start.
-                if(pdist_nwp > 15 && pdist_nwp < 50 && _greater > _smaller && !CheckSomethingNear(waypoints[n].transform, waypoints[n].highway_start)) {
+                if(pdist_nwp > 15 && pdist_nwp < 50 && greater > smaller && !CheckSomethingNear(waypoints[n].transform, waypoints[n].highway_start)) {
                     Spawn(waypoints[n]);
                 }   
             }
@@ -95,29 +95,29 @@ public class AI_Traffic : MonoBehaviour{
                         float pdist_nwp_next = Vector3.Distance(player.transform.position, waypoints[n].waypoints_next[0].transform.position);
                         
                         int start = Random.Range(0,2);
-                        float _greater;
-                        float _smaller;
+                        float greater;
+                        float smaller;
                         if(start == 0){
-                            _greater = pdist_nwp_next;
-                            _smaller = pdist_nwp;
+                            greater = pdist_nwp_next;
+                            smaller = pdist_nwp;
                         }else{
-                            _greater = pdist_nwp;
-                            _smaller = pdist_nwp_next;
+                            greater = pdist_nwp;
+                            smaller = pdist_nwp_next;
                         }
                         
                         // Spawns only in the ring between minimumDistance and maximumDistance, so
                         // cars appear out of sight but close enough to matter, and never within 15
                         // units (30 on highways) of other traffic.
-                        if(pdist_nwp > minimumDistance && pdist_nwp < maximumDistance && _greater > _smaller && !CheckSomethingNear(waypoints[n].transform , waypoints[n].highway_start)) {
+                        if(pdist_nwp > minimumDistance && pdist_nwp < maximumDistance && greater > smaller && !CheckSomethingNear(waypoints[n].transform , waypoints[n].highway_start)) {
                             Spawn(waypoints[n]);
                         }
                         
                         // Skips 3 to 9 waypoints after each examined one so spawns spread along
                         // the list instead of clustering on neighbours; the skip is applied only
                         // while it keeps n below the last index.
-                        int food = Random.Range(3,10);
-                        if(n+food < waypoints.Count-1){
-                            n+=food;
+                        int skip = Random.Range(3,10);
+                        if(n+skip < waypoints.Count-1){
+                            n+=skip;
                         }
                     }
                 }
@@ -128,20 +128,20 @@ public class AI_Traffic : MonoBehaviour{
     }
     
     bool CheckSomethingNear( Transform w , bool highway){
-        bool checking = false;
+        bool found = false;
         float radius = 15;
         if(highway) radius = 30;
             
-        Collider[] possiblities = Physics.OverlapSphere(w.position, radius);
-        for(int i = 0; i < possiblities.Length; i++){
+        Collider[] hitColliders = Physics.OverlapSphere(w.position, radius);
+        for(int i = 0; i < hitColliders.Length; i++){
             // Only colliders tagged "Traffic" count as blocking; any match makes the spot
             // unusable.
-            if(possiblities[i].tag == "Traffic"){
-                checking = true;
+            if(hitColliders[i].tag == "Traffic"){
+                found = true;
             }
         }
         
-        return checking;  
+        return found;  
     }
     
     public void DecreaseCars(){
@@ -173,28 +173,28 @@ public class AI_Traffic : MonoBehaviour{
         curr_wp.transform.rotation ).gameObject;
         
         AI_Car new_car = g.GetComponent<AI_Car>();
-        bool _polise = false;
+        bool police = false;
         // Only indexes 13 and up count as police; with i_max of 9 or 12 and the substitution to
         // 12, this is never true from the shown code.
-        if(i >= 13) _polise = true;
-        new_car.Initiate(this, curr_wp, player.transform , _polise);
+        if(i >= 13) police = true;
+        new_car.Initiate(this, curr_wp, player.transform , police);
     }
     
     public void KillAllCars(){
         // Finds cars through the pool's children, so only cars still parented under the pool are
         // affected.
-        AI_Car[] obj = PathologicalGames.PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Car>();
-        for(int i = 0; i < obj.Length; i++){
-            obj[i].KillMe();
+        AI_Car[] cars = PathologicalGames.PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Car>();
+        for(int i = 0; i < cars.Length; i++){
+            cars[i].KillMe();
         }
     }
     
     public void ChangeTarget(Transform p){
         player = p.gameObject;
         // Existing cars are retargeted too, so distance checks follow the new player.
-        AI_Car[] obj = PathologicalGames.PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Car>();
-        for(int i = 0; i < obj.Length; i++){
-            obj[i].player = p;
+        AI_Car[] cars = PathologicalGames.PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Car>();
+        for(int i = 0; i < cars.Length; i++){
+            cars[i].player = p;
         }
     }
     
@@ -281,8 +281,6 @@ public class AI_Traffic : MonoBehaviour{
     }
     
     float GetHandleSize( Vector3 pos ) {
-        float _result = 1;
-
-        return _result;
+        return 1;
     }
 }

@@ -78,30 +78,30 @@ public class AI_TrafficBikes : MonoBehaviour {
 								// bike heads away. With 1, it heads toward the player.
 								int side = Random.Range(0, 2);
 
-								float kk1, kk2;
+								float greater, smaller;
 								if(side == 0)
 								{
-									kk1 = dist2;
-									kk2 = dist1;
+									greater = dist2;
+									smaller = dist1;
 								}
 								else
 								{
-									kk1 = dist1;
-									kk2 = dist2;
+									greater = dist1;
+									smaller = dist2;
 								}
 								// Bounds are exclusive: a waypoint exactly at minimumDistance or
 								// maximumDistance is skipped.
-								if(dist1 > minimumDistance && dist1 < maximumDistance && kk1 > kk2 && !CheckSomethingNear(waypoints[i].transform,waypoints[i].highway_start))
+								if(dist1 > minimumDistance && dist1 < maximumDistance && greater > smaller && !CheckSomethingNear(waypoints[i].transform,waypoints[i].highway_start))
 								{
 									Spawn(waypoints[i]);
 								}
 								// Random.Range with ints excludes the maximum, so this skips 3 to
-								// 9 waypoints plus the loop's own step. For example, i=5 and ran=4
+								// 9 waypoints plus the loop's own step. For example, i=5 and skip=4
 								// make i=9, then the loop moves to 10.
-								int ran = Random.Range(3,10);
-								if(i+ran < waypoints.Count-1)
+								int skip = Random.Range(3,10);
+								if(i+skip < waypoints.Count-1)
 								{
-									i+=ran;
+									i+=skip;
 								}
 							}					
 						}
@@ -151,9 +151,9 @@ public class AI_TrafficBikes : MonoBehaviour {
         curr_wp.transform.LookAt(curr_wp.waypoints_next[0].transform.position);
 		
 		// Prefab names run from bike0 to bike2.
-		int maxBikes = 3;
+		int bike_prefabs = 3;
 
-		int y = Random.Range(0,maxBikes);
+		int y = Random.Range(0,bike_prefabs);
 		
 		GameObject g = PoolManager.Pools["Traffic"].Spawn("bike"+y, new Vector3(curr_wp.transform.position.x,curr_wp.transform.position.y + 0.2f,curr_wp.transform.position.z),curr_wp.transform.rotation).gameObject;
 		AI_Bike b = g.GetComponent<AI_Bike>();
@@ -162,9 +162,9 @@ public class AI_TrafficBikes : MonoBehaviour {
 
 	public void KillAllCars()
 	{
-		AI_Bike[] el = PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Bike>();
-		for(int i = 0; i < el.Length; i++){
-			el[i].KillMe();
+		AI_Bike[] bikes = PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Bike>();
+		for(int i = 0; i < bikes.Length; i++){
+			bikes[i].KillMe();
 		}
 	}
 
@@ -174,9 +174,9 @@ public class AI_TrafficBikes : MonoBehaviour {
 	public void ChangeTarget(Transform p)
 	{
 		player = p.gameObject;
-		AI_Bike[] el = PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Bike>();
-		for(int i = 0; i < el.Length; i++){
-			el[i].player = p;
+		AI_Bike[] bikes = PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Bike>();
+		for(int i = 0; i < bikes.Length; i++){
+			bikes[i].player = p;
 		}
 	}
 
@@ -236,7 +236,6 @@ public class AI_TrafficBikes : MonoBehaviour {
 	}
 	float GetHandleSize (Vector3 pos) 
 	{	
-		float scale = 1f;
-		return scale;
+		return 1f;
 	}
 }

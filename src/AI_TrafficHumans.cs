@@ -133,9 +133,9 @@ public class AI_TrafficHumans : MonoBehaviour {
 		totalHumans++;
 
 		// Prefab names run from TrafficHuman0 to TrafficHuman5.
-		int maxHumans = 6;
+		int human_prefabs = 6;
 		
-		int y = Random.Range(0,maxHumans);
+		int y = Random.Range(0,human_prefabs);
 		
 		GameObject g = PoolManager.Pools["Traffic"].Spawn("TrafficHuman"+y, spawn_pos, Quaternion.identity).gameObject;
 		AI_Human b = g.GetComponent<AI_Human>();
@@ -144,18 +144,18 @@ public class AI_TrafficHumans : MonoBehaviour {
 	
 	public void KillAllCars()
 	{
-		AI_Human[] el = PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Human>();
-		for(int i = 0; i < el.Length; i++){
-			el[i].KillMe();
+		AI_Human[] humans = PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Human>();
+		for(int i = 0; i < humans.Length; i++){
+			humans[i].KillMe();
 		}
 	}
 
 	public void ChangeTarget(Transform p)
 	{
 		player = p.gameObject;
-		AI_Human[] el = PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Human>();
-		for(int i = 0; i < el.Length; i++){
-			el[i].player = p;
+		AI_Human[] humans = PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Human>();
+		for(int i = 0; i < humans.Length; i++){
+			humans[i].player = p;
 		}
 	}
 
@@ -165,8 +165,7 @@ public class AI_TrafficHumans : MonoBehaviour {
 	/// </summary>
 	public Vector3 LerpByDistance(Vector3 A, Vector3 B, float x) 
 	{
-		Vector3 P = x * Vector3.Normalize(B - A) + A;
-		return P;
+		return x * Vector3.Normalize(B - A) + A;
 	}
 
 	private void OnDrawGizmos()
@@ -217,8 +216,7 @@ public class AI_TrafficHumans : MonoBehaviour {
 
 	float GetHandleSize (Vector3 pos) 
 	{	
-		float scale = 1f;
-		return scale;
+		return 1f;
 	}
 
 
