@@ -20,15 +20,15 @@ public class RearCameraDelayer : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Renders one frame, then stays off for Delay seconds; clearing render_camera ends the loop
+	/// Renders one frame, then stays off for delay seconds; clearing render_camera ends the loop
 	/// after the current wait.
 	/// </summary>
-	IEnumerator FlashCamera(float Delay){
+	IEnumerator FlashCamera(float delay){
 		while(render_camera){
 			camera.enabled = true;
 			yield return null;
 			camera.enabled = false;
-			yield return new WaitForSeconds(Delay);
+			yield return new WaitForSeconds(delay);
 		}
 	}
 	

@@ -27,7 +27,7 @@ public class VehicleLight : MonoBehaviour {
 			}
 		}else{
 			if(doubleMat){
-				MeshRenderer mat = GetComponent<MeshRenderer>();
+				MeshRenderer mesh_renderer = GetComponent<MeshRenderer>();
 							
 				// The renderer always ends up with exactly two slots, both using the same
 				// material.
@@ -42,7 +42,7 @@ public class VehicleLight : MonoBehaviour {
 						mats[i] = matOff;
 					}
 				}
-				mat.materials = mats;
+				mesh_renderer.materials = mats;
 				
 			}else{
 				// Halo lights keep their material; only their flares change.
