@@ -11,7 +11,7 @@ public class AI_BusHuman : MonoBehaviour {
     [HideInInspector]
     public bool go;
 
-    Vector3 zero_vector = new Vector3 (0, 0, 0);
+    Vector3 zero_vector = Vector3.zero;
 
     float lastTime;
 

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class AI_Human : MonoBehaviour {
 	public AI_TrafficHumans trafficScript;
 	private Rigidbody rigidbody;
-	private Vector3 zero_vector = new Vector3(0,0,0);
+	private Vector3 zero_vector = Vector3.zero;
 	[HideInInspector]
 	public bool go;
 	private float lastTime;

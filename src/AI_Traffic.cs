@@ -257,8 +257,8 @@ public class AI_Traffic : MonoBehaviour{
         
         // Rotates the back-pointing vector by plus or minus arrowHeadAngle around Y to form the
         // two arrowhead barbs; direction must be non-zero for LookRotation.
-        Vector3 right = Quaternion.LookRotation(direction) * Quaternion.Euler(0,180 + arrowHeadAngle,0) * new Vector3(0,0,1);
-        Vector3 left = Quaternion.LookRotation(direction) * Quaternion.Euler(0,180 - arrowHeadAngle,0) * new Vector3(0,0,1);
+        Vector3 right = Quaternion.LookRotation(direction) * Quaternion.Euler(0,180 + arrowHeadAngle,0) * Vector3.forward;
+        Vector3 left = Quaternion.LookRotation(direction) * Quaternion.Euler(0,180 - arrowHeadAngle,0) * Vector3.forward;
         Gizmos.DrawRay(pos + direction, right * arrowHeadLength);
         Gizmos.DrawRay(pos + direction, left * arrowHeadLength);
     }

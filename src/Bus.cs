@@ -115,7 +115,6 @@ public class Bus : MonoBehaviour {
 			if(!bus_doors_opened){
 				vehicle.main.BusStop(true);
 				bus_doors_opened = true;	
-				BusStop bs = bus_stop.GetComponent<BusStop>();
 				// The index advances before the timing lookup, so stations_time is read for the
 				// next leg.
 				vehicle.main.current_bus_station ++;
@@ -149,8 +148,8 @@ public class Bus : MonoBehaviour {
 				
 				sound_door_open.Play();
 				
-				if(!bs.final_stop){
-					bs.PassengersGo(this);
+				if(!bus_stop.final_stop){
+					bus_stop.PassengersGo(this);
 				}
 				// A flat 3 is added whatever the number who actually board.
 				vehicle.main.tot_passengers += 3;
@@ -158,7 +157,7 @@ public class Bus : MonoBehaviour {
 					vehicle.main.tot_routes_on_time ++;
 				}
 				if(Level.multiplayer == 0){
-					if (bs.final_stop) {
+					if (bus_stop.final_stop) {
 						bus_stop.to_hide.SetActive(false);
 						PassengerExitBus(true);
                         vehicle.main.JobComplete(true);

@@ -210,7 +210,7 @@ public class MainMenu_GPGS : Photon.PunBehaviour {
 		GameObject room = Instantiate(room_gameobject, Vector3.zero, Quaternion.identity) as GameObject;
 		// Reparenting under the NGUI grid can change scale, so it is reset to 1 afterwards.
 		rooms_grid_parent.AddChild(room.transform, true);
-		room.transform.localScale = new Vector3(1f, 1f, 1f);
+		room.transform.localScale = Vector3.one;
 		uiRooms.Add(room.GetComponent<UIRoom>());
 		uiRooms[uiRooms.Count-1].mp_script = this;
 		uiRooms[uiRooms.Count-1].Setup(r_name, p_count, max_p);

@@ -34,7 +34,7 @@ public class Police : MonoBehaviour {
     public void SetRagdoll(bool on)
     {
 		// Inverted because ragdoll on means physics-driven bodies, so isKinematic must be false.
-		on = (!on);
+		on = !on;
 		Rigidbody[] bodies = policeman.GetComponentsInChildren<Rigidbody>();
 		for(int i = 0; i < bodies.Length; i++){
 			bodies[i].isKinematic = on;

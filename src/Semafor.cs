@@ -31,7 +31,7 @@ public class Semafor : MonoBehaviour {
 	/// Moving startTime forward lengthens the current phase by 5 s.
 	/// </summary>
 	public void LungesteTimp() {
-		this.startTime = this.startTime + 5;
+		startTime += 5;
 	}
 
 	public void ChangeLights() {

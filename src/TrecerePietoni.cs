@@ -18,7 +18,7 @@ public class TrecerePietoni : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		SetRagdoll (false);
-		trigger_masini.GetComponent<Collider>().tag = "Untagged";
+		trigger_masini.tag = "Untagged";
 	}
 	
 	// Update is called once per frame

@@ -38,8 +38,7 @@ public class UISteeringWheel : MonoBehaviour {
 	{
 		if (main.go) {
 			if( wheelBeingHeld ) {
-				Vector2 mousePosition = new Vector2();
-				mousePosition = UICamera.lastTouchPosition; 
+				Vector2 mousePosition = UICamera.lastTouchPosition;
 				Debug.Log(mousePosition);
 				float angle = Vector2.Angle(Vector2.up, mousePosition - wheelCenter);
 				// Within 20 units of the centre the angle jumps around, so no rotation is applied.

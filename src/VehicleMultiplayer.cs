@@ -13,9 +13,9 @@ public class VehicleMultiplayer : MonoBehaviour {
 	[HideInInspector] public string username;
 	[HideInInspector] public int veh_id;
 	
-	[HideInInspector] public Vector3 syncPosition = new Vector3(0, 0, 0); 
-	[HideInInspector] public Vector3 syncStartPosition = new Vector3(0, 0, 0); 
-	[HideInInspector] public Vector3 syncEndPosition = new Vector3(0, 0, 0); 
+	[HideInInspector] public Vector3 syncPosition = Vector3.zero; 
+	[HideInInspector] public Vector3 syncStartPosition = Vector3.zero; 
+	[HideInInspector] public Vector3 syncEndPosition = Vector3.zero; 
 	[HideInInspector] public Quaternion syncRotation;
 	[HideInInspector] public Vector3 syncVelocity;
 	[HideInInspector] public int syncSpeed;
@@ -62,7 +62,7 @@ public class VehicleMultiplayer : MonoBehaviour {
 	
 	public MpGPSTruck my_minimap_icon;
 	
-	Vector3 vector3_one = new Vector3(1, 1, 1);
+	Vector3 vector3_one = Vector3.one;
 	Quaternion wheelsangle_180 = Quaternion.Euler(0, 180f, 0f);
 	
 	
@@ -334,7 +334,7 @@ public class VehicleMultiplayer : MonoBehaviour {
 			lights_state = true;
 			projection_light.SetActive(true);
 			projection_light.transform.eulerAngles = new Vector3(10f, projection_light.transform.eulerAngles.y, projection_light.transform.eulerAngles.z);
-			projection_light.gameObject.GetComponent<Projector>().farClipPlane = 15f;
+			projection_light.GetComponent<Projector>().farClipPlane = 15f;
 			
 			for(int l = 0; l < low_beam.Length; l++) {
 				low_beam[l].TurnLight(true);
@@ -347,7 +347,7 @@ public class VehicleMultiplayer : MonoBehaviour {
 			lights_state = true;
 			projection_light.SetActive(true);
 			projection_light.transform.eulerAngles = new Vector3(5f, projection_light.transform.eulerAngles.y, projection_light.transform.eulerAngles.z);
-			projection_light.gameObject.GetComponent<Projector>().farClipPlane = 50f;
+			projection_light.GetComponent<Projector>().farClipPlane = 50f;
 			
 			for(int l = 0; l < high_beam.Length; l++) {
 				high_beam[l].TurnLight(true);
@@ -366,7 +366,7 @@ public class VehicleMultiplayer : MonoBehaviour {
 			lights_state = true;
 			projection_light.SetActive(true);
 			projection_light.transform.eulerAngles = new Vector3(5f, projection_light.transform.eulerAngles.y, projection_light.transform.eulerAngles.z);
-			projection_light.gameObject.GetComponent<Projector>().farClipPlane = 50f;
+			projection_light.GetComponent<Projector>().farClipPlane = 50f;
 			
 			for(int l = 0; l < high_beam.Length; l++) {
 				high_beam[l].TurnLight(true);

@@ -11,8 +11,7 @@ public class WaterDropsAnimator : MonoBehaviour {
 	/// of the original.
 	/// </summary>
 	void Awake() {
-		Material new_mat = new Material(mesh_renderer.sharedMaterial);
-		mesh_renderer.material = new_mat;
+		mesh_renderer.material = new Material(mesh_renderer.sharedMaterial);
 	}
 
 	public void Init () {
