@@ -67,7 +67,6 @@ public class AI_BusHuman : MonoBehaviour {
         animator.CrossFade( "walk" + Random.Range( 0, 2 ), 0.1f );
 
         go = true;
-        return;
     }
 
     void OnTriggerEnter ( Collider other) {
@@ -135,7 +134,6 @@ public class AI_BusHuman : MonoBehaviour {
                             transform.position = new Vector3(transform.position.x, transform.position.y + sit_down_y_correction, transform.position.z);
                         } else {
                             animator.CrossFade( "idle" + Random.Range( 0, 3 ), 0.1f );
-                            transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
                         
                         }
 

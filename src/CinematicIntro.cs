@@ -153,11 +153,11 @@ public class CinematicIntro : MonoBehaviour
         if (status == 4)
         {
             main.main_camera.cam_exterior.enabled = false;
-            Transform p2 = main.route.bus_stops[0].transform;
+            Transform first_stop = main.route.bus_stops[0].transform;
             // Puts the camera 5 units along x, 3 up and 8 along z from the first bus stop, aimed
             // at the stop.
-            main_camera.transform.position = new Vector3(p2.position.x + 5f, p2.position.y + 3f, p2.position.z + 8f);
-            main_camera.transform.LookAt(p2.position);
+            main_camera.transform.position = new Vector3(first_stop.position.x + 5f, first_stop.position.y + 3f, first_stop.position.z + 8f);
+            main_camera.transform.LookAt(first_stop.position);
         }
 
         if (status == 5)
